@@ -27,7 +27,7 @@ public static class ResourceReader
         // Matches by suffix, so "config.json" finds "Ns.Folder.config.json". The first of several
         // matches wins.
         resourceName = all.FirstOrDefault(x => x.EndsWith(resourceName));
-        using (Stream stream = assembly.GetManifestResourceStream(resourceName))
+        using (Stream stream = resourceName == null ? null : assembly.GetManifestResourceStream(resourceName))
         {
             // Reports both a name with no suffix match and a missing stream as "Resource not
             // found."

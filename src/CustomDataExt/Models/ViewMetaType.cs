@@ -1,0 +1,11 @@
+namespace Scada.CustomDataExt.Models
+{
+    /// <summary>
+    /// Kind of a custom view node.
+    /// </summary>
+    public enum ViewMetaType
+    {
+        View,
+        Folder
+    }
+}

@@ -1,0 +1,12 @@
+namespace Scada.Data.Models.EventLogDomain
+{
+    /// <summary>
+    /// Severity of a logged event.
+    /// </summary>
+    public enum EventLevel
+    {
+        Info,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,9 @@
+namespace Scada.Data.Models
+{
+    /// <summary>
+    /// Telecontrol command.
+    /// </summary>
+    public class TeleCommand
+    {
+    }
+}
