@@ -71,7 +71,7 @@ public static class CnlDataExtension
         // by character.
         if (value is IEnumerable enumerable && value is not string)
         {
-            var joined = string.Join(", ", enumerable.Cast<object>().Select(v => v.ToString()));
+            var joined = string.Join(", ", enumerable.Cast<object>().Select(v => v?.ToString()));
             return TruncateString(joined);
         }
         else

@@ -51,10 +51,9 @@ public static class EnumHelper
     // 辅助方法：存储缓存并返回结果
     private static string CacheResult(Enum value, string displayText)
     {
-        // Racing threads may compute the same text; the last write wins, and both values are equal
-        // unless SetDisplayString intervenes.
-        EnumDisplayCache[value] = displayText;
-        return displayText;
+        // Racing threads may compute the same text; the first write wins, so text that
+        // SetDisplayString stored meanwhile is kept.
+        return EnumDisplayCache.GetOrAdd(value, displayText);
     }
 
     //自定义替换特定枚举的描述文本

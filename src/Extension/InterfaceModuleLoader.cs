@@ -65,14 +65,17 @@ public class InterfaceModuleLoader<TInterface>
     {
         try
         {
-            // If GetTypes throws, for example with a ReflectionTypeLoadException, the whole
-            // assembly contributes nothing, including any types that did load.
-            var types = asm.GetTypes();
+            // If GetTypes throws a ReflectionTypeLoadException, the types that did load are still
+            // scanned; the rest are null. Any other failure makes the assembly contribute nothing.
+            Type?[] types;
+            try { types = asm.GetTypes(); }
+            catch (ReflectionTypeLoadException ex) { types = ex.Types; }
             foreach (var type in types)
             {
                 // The IsClass check excludes structs and interfaces, and the IsAbstract check
                 // excludes abstract bases, so every collected type is a concrete class.
-                if (typeof(TInterface).IsAssignableFrom(type) &&
+                if (type != null &&
+                    typeof(TInterface).IsAssignableFrom(type) &&
                     type.IsClass &&
                     !type.IsAbstract)
                 {

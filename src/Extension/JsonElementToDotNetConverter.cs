@@ -26,6 +26,9 @@ namespace Scada.Extension
                 return false;
             }
 
+            // A non-null value for Nullable<T> converts as T.
+            targetType = Nullable.GetUnderlyingType(targetType) ?? targetType;
+
             /* ---------- 数组处理 ---------- */
             if (targetType.IsArray)
             {
@@ -40,8 +43,7 @@ namespace Scada.Extension
                         value = binary;
                         return true;
                     }
-                    value = null;
-                    return false;
+                    // Text that is not Base64 goes on to the array-text form in 3) below.
                 }
 
                 /* 2) JSON 数组 */
@@ -231,8 +233,8 @@ namespace Scada.Extension
                 case JsonValueKind.Number:
                     if (e.TryGetInt64(out v)) return true;
                     // Non-integral numbers are truncated toward zero, so 3.9 becomes 3 and -3.9
-                    // becomes -3.
-                    if (e.TryGetDouble(out var d)) { v = (long)d; return true; }
+                    // becomes -3. Numbers beyond the long range fail.
+                    if (e.TryGetDouble(out var d) && d >= long.MinValue && d < long.MaxValue) { v = (long)d; return true; }
                     break;
                 case JsonValueKind.True: v = 1; return true;
                 case JsonValueKind.False: v = 0; return true;
@@ -243,7 +245,8 @@ namespace Scada.Extension
                     // String values use the invariant culture, so "1.5" parses the same on any
                     // machine locale and is truncated to 1.
                     if (double.TryParse(e.GetString(), System.Globalization.NumberStyles.Float,
-                                      System.Globalization.CultureInfo.InvariantCulture, out var d2))
+                                      System.Globalization.CultureInfo.InvariantCulture, out var d2)
+                        && d2 >= long.MinValue && d2 < long.MaxValue)
                     { v = (long)d2; return true; }
                     break;
             }
@@ -257,8 +260,9 @@ namespace Scada.Extension
             {
                 case JsonValueKind.Number:
                     if (e.TryGetUInt64(out v)) return true;
-                    // Negative doubles are rejected, so -0.5 fails instead of truncating to 0.
-                    if (e.TryGetDouble(out var d) && d >= 0) { v = (ulong)d; return true; }
+                    // Negative doubles are rejected, so -0.5 fails instead of truncating to 0, and
+                    // so are numbers beyond the ulong range.
+                    if (e.TryGetDouble(out var d) && d >= 0 && d < ulong.MaxValue) { v = (ulong)d; return true; }
                     break;
                 case JsonValueKind.True: v = 1; return true;
                 case JsonValueKind.False: v = 0; return true;
@@ -268,7 +272,7 @@ namespace Scada.Extension
                         return true;
                     if (double.TryParse(e.GetString(), System.Globalization.NumberStyles.Float,
                                      System.Globalization.CultureInfo.InvariantCulture, out var d2)
-                        && d2 >= 0)
+                        && d2 >= 0 && d2 < ulong.MaxValue)
                     { v = (ulong)d2; return true; }
                     break;
             }

@@ -73,6 +73,8 @@ public class ConverterTests
         Assert.Throws<JsonException>(() => JsonSerializer.Deserialize<Valve>("\"ajar\"", EnumOptions));
         Assert.Throws<JsonException>(() => JsonSerializer.Deserialize<Valve>("true", EnumOptions));
         Assert.Equal("\"HalfOpen\"", JsonSerializer.Serialize(Valve.HalfOpen, EnumOptions));
+        var flags = FileAttributes.ReadOnly | FileAttributes.Hidden;
+        Assert.Equal(flags, JsonSerializer.Deserialize<FileAttributes>(JsonSerializer.Serialize(flags, EnumOptions), EnumOptions));
     }
 
     [Fact]
@@ -87,6 +89,7 @@ public class ConverterTests
         var read = JsonSerializer.Deserialize<DateTime>("\"2024-03-01T20:00:00+08:00\"", options);
         Assert.Equal(DateTimeKind.Utc, read.Kind);
         Assert.Equal(utc, read);
+        Assert.Equal(utc, JsonSerializer.Deserialize<DateTime>("\"2024-03-01 20:00:00\"", options));
         Assert.Equal(default, JsonSerializer.Deserialize<DateTime>("\"\"", options));
     }
 }

@@ -31,6 +31,8 @@ public class JsonAndResourceTests
         Assert.Equal(new byte[] { 1, 2 }, bytes);
         Assert.True(Convert("null", typeof(int?), out var none));
         Assert.Null(none);
+        Assert.True(Convert("5", typeof(int?), out var five));
+        Assert.Equal(5, five);
     }
 
     [Theory]

@@ -125,11 +125,10 @@ public class FlexibleArrayJsonConverter<T> : JsonConverter<T[]>
 
         if (typeof(T) == typeof(DateTime))
         {
-            // Dates and Convert.ChangeType use the current culture here, unlike the invariant
-            // parsing elsewhere.
-            return (T)(object)DateTime.Parse(s);
+            // Dates and Convert.ChangeType use the invariant culture, as the parsing elsewhere does.
+            return (T)(object)DateTime.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        return (T)Convert.ChangeType(s, typeof(T));
+        return (T)Convert.ChangeType(s, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -88,6 +88,12 @@ public class FlexibleEnumJsonConverterFactory : JsonConverterFactory
                     return numMatched;
                 }
 
+                // A combined value of a flags enum is written as comma-joined names.
+                if (typeof(T).IsDefined(typeof(FlagsAttribute), false) && Enum.TryParse<T>(jsonStr, true, out var flagsMatched))
+                {
+                    return flagsMatched;
+                }
+
                 throw new JsonException($"Cannot parse {typeof(T).Name} from string value '{jsonStr}'");
             }
             else

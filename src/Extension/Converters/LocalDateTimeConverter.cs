@@ -35,10 +35,12 @@ namespace Scada.Extension.Converters
             // Empty strings become default(DateTime). A JSON null token also ends up here.
             if (string.IsNullOrWhiteSpace(str)) return default;
 
-            // Text with no offset is taken as server local time, not as _tz, and text ending in Z
-            // or carrying an offset is honoured. The result is always UTC.
-            var dtTimeZone = DateTime.Parse(str, null, DateTimeStyles.AssumeLocal);
-            return dtTimeZone.ToUniversalTime();                              // 前端本地时间发来无Z -> 认作本地
+            // Text with no offset is taken as time in _tz, and text ending in Z or carrying an
+            // offset is honoured. The result is always UTC.
+            var dtTimeZone = DateTime.Parse(str, null, DateTimeStyles.None);
+            return dtTimeZone.Kind == DateTimeKind.Unspecified
+                ? TimeZoneInfo.ConvertTimeToUtc(dtTimeZone, _tz)              // 前端本地时间发来无Z -> 认作本地
+                : dtTimeZone.ToUniversalTime();
         }
 
         public override void Write(Utf8JsonWriter writer,
