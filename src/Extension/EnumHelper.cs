@@ -37,9 +37,9 @@ public static class EnumHelper
         if (emAttr?.Value != null)
             return CacheResult(value, emAttr.Value);
 
-        var d = field?.GetCustomAttribute<ComponentModel.DescriptionAttribute>();
-        if (d is not null && d.Description is not null)
-            return CacheResult(value, d.Description);
+        var scadaDescAttr = field?.GetCustomAttribute<ComponentModel.DescriptionAttribute>();
+        if (scadaDescAttr is not null && scadaDescAttr.Description is not null)
+            return CacheResult(value, scadaDescAttr.Description);
 
         var descAttr = field?.GetCustomAttribute<System.ComponentModel.DescriptionAttribute>();
         if (descAttr != null && descAttr.Description != null)

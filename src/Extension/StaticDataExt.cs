@@ -4,7 +4,7 @@ namespace Scada.Extension;
 
 public static class StaticDataExt
 {
-    private const string StaticDataUrl = "Scada.StaticData.{0}.xml";
+    private const string StaticDataResourceName = "Scada.StaticData.{0}.xml";
 
     /// <summary>
     /// Looks up the embedded resource "Scada.StaticData.&lt;table name&gt;.xml". Any exception, or
@@ -12,7 +12,7 @@ public static class StaticDataExt
     /// </summary>
     public static bool TryLoadTableWithStaticData(IBaseTable table)
     {
-        var resourcePath = string.Format(StaticDataUrl, table.Name);
+        var resourcePath = string.Format(StaticDataResourceName, table.Name);
 
         try
         {

@@ -37,10 +37,10 @@ namespace Scada.Extension.Converters
 
             // Text with no offset is taken as time in _tz, and text ending in Z or carrying an
             // offset is honoured. The result is always UTC.
-            var dtTimeZone = DateTime.Parse(str, null, DateTimeStyles.None);
-            return dtTimeZone.Kind == DateTimeKind.Unspecified
-                ? TimeZoneInfo.ConvertTimeToUtc(dtTimeZone, _tz)              // 前端本地时间发来无Z -> 认作本地
-                : dtTimeZone.ToUniversalTime();
+            var parsed = DateTime.Parse(str, null, DateTimeStyles.None);
+            return parsed.Kind == DateTimeKind.Unspecified
+                ? TimeZoneInfo.ConvertTimeToUtc(parsed, _tz)              // 前端本地时间发来无Z -> 认作本地
+                : parsed.ToUniversalTime();
         }
 
         public override void Write(Utf8JsonWriter writer,
