@@ -17,7 +17,7 @@ internal static class CultureExt
                 Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Bridavel IDE",
                     "defaultLang"));
         }
-        catch (Exception e)
+        catch
         {
         }
 

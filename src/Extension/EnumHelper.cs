@@ -26,7 +26,7 @@ public static class EnumHelper
 
         // The field name comes from ToString. A combined flags value or an undefined numeric value
         // has no matching field, so field is null and the method falls back to ToString.
-        var field = value.GetType().GetField(value.ToString())!;
+        var field = value.GetType().GetField(value.ToString());
         var display = field?.GetCustomAttribute<DisplayAttribute>();
         // Lookup order is Display name, then EnumMember value, then the Scada Description, then
         // the System Description, and finally the raw name.

@@ -318,7 +318,7 @@ namespace Scada.Extension
                 // Each element must be a number from 0 to 255 or an integer string in that range.
                 // Otherwise the whole array fails.
                 if (e.ValueKind == JsonValueKind.Number &&
-                    e.TryGetUInt32(out var n) && n <= 0xFF)
+                    e.TryGetUInt32(out var n) && n <= byte.MaxValue)
                 {
                     list.Add((byte)n);
                     continue;
